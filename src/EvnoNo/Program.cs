@@ -16,6 +16,11 @@ namespace EvnoNo
         private string vid_pid_norm = "vid_04d8&pid_0011";		//Vendor ID 0x04D8 - Producto ID  0x0011
         private string out_pipe = "\\MCHP_EP1";
         private string in_pipe = "\\MCHP_EP1"; 
+        private string vid_pid_boot = "vid_04d8&pid_000b";		//Base en modo bootloader
+        //Palabras por paquete de lectura o escritura, y total para la barra de progreso
+        private const int PALABRAS_PAQUETE = 30;
+        private const int PALABRAS_TOTALES = WORDS_PROGRAM + BYTES_EEPROM + 1;
+        private int hechos;
         private unsafe void* myOutPipe; 	  		// Handle To OUT Pipe 
         private unsafe void* myInPipe;    		// Handle To IN Pipe
         public byte[] ret = new byte[1080];
@@ -131,6 +136,185 @@ namespace EvnoNo
         public uint GetDeviceCount(string Vid_Pid)
         {
             return _MPUSBGetDeviceCount(Vid_Pid); 
+        }
+
+        //Envia un paquete y deja la respuesta en respuesta. Devuelve el numero de bytes recibidos,
+        //o 0 cuando no llega respuesta o su primer byte no repite el comando
+        private unsafe int enviarComando(byte[] paquete, byte[] respuesta)
+        {
+            uint recibidos = (uint)respuesta.Length;
+            fixed (byte* pPaquete = paquete, pRespuesta = respuesta)
+            {
+                SendPacket(pPaquete, (uint)paquete.Length);
+                ReceivePacket(pRespuesta, &recibidos);
+            }
+            if (recibidos == 0 || respuesta[0] != paquete[0]) return 0;
+            return (int)recibidos;
+        }
+
+        //0 base en modo usuario, 1 base en modo bootloader, 2 sin base
+        public int probarGrabador()
+        {
+            if (GetDeviceCount(vid_pid_norm) == 0)
+                return (GetDeviceCount(vid_pid_boot) > 0) ? 1 : 2;
+            if (!pipeStatus)
+            {
+                OpenPipes();
+                pipeStatus = true;
+            }
+            byte[] respuesta = new byte[64];
+            if (enviarComando(new byte[] { 0x00 }, respuesta) >= 4)
+            {
+                VersionMayor = respuesta[1];
+                VersionMinor = respuesta[2];
+                VersionRevision = respuesta[3];
+            }
+            return 0;
+        }
+
+        //1 microbot encendido, 2 apagado, 3 sin microbot, 0 la base no responde
+        public int statusMicrobot()
+        {
+            byte[] respuesta = new byte[64];
+            if (enviarComando(new byte[] { 0x01 }, respuesta) < 3) return 0;
+            ventana.trackBar1.Value = respuesta[2];
+            ventana.proc_bateria.Text = respuesta[2] + "%";
+            return respuesta[1];
+        }
+
+        //Actualiza la barra de progreso y atiende la ventana; true si el usuario ha abortado
+        private bool avanzar(int progreso)
+        {
+            ventana.progressBar1.Value = progreso;
+            Application.DoEvents();
+            if (ventana.abort == 0) return false;
+            ventana.abort = 0;
+            return true;
+        }
+
+        //Lee (comando 0x02) o escribe (0x03) las palabras del microbot desde la direccion dir, de
+        //PALABRAS_PAQUETE en PALABRAS_PAQUETE. Devuelve 0, error si el microbot no responde,
+        //4 si se aborta u 11 si falla la transmision
+        private int transferir(byte comando, int dir, ushort[] palabras, int error)
+        {
+            byte[] respuesta = new byte[64];
+            for (int i = 0; i < palabras.Length; i += PALABRAS_PAQUETE)
+            {
+                int n = Math.Min(PALABRAS_PAQUETE, palabras.Length - i);
+                byte[] paquete = new byte[(comando == 0x03) ? 4 + 2 * n : 4];
+                paquete[0] = comando;
+                paquete[1] = (byte)n;
+                paquete[2] = (byte)((dir + i) >> 8);
+                paquete[3] = (byte)(dir + i);
+                for (int k = 0; comando == 0x03 && k < n; k++)
+                {
+                    paquete[4 + 2 * k] = (byte)palabras[i + k];
+                    paquete[5 + 2 * k] = (byte)(palabras[i + k] >> 8);
+                }
+                int recibidos = enviarComando(paquete, respuesta);
+                if (recibidos < 2) return 11;
+                if (respuesta[1] == 0) return error;
+                if (comando == 0x02 && recibidos < 2 + 2 * n) return 11;
+                for (int k = 0; comando == 0x02 && k < n; k++)
+                    palabras[i + k] = (ushort)(respuesta[2 + 2 * k] | (respuesta[3 + 2 * k] << 8));
+                hechos += n;
+                if (avanzar(hechos * 100 / PALABRAS_TOTALES)) return 4;
+            }
+            return 0;
+        }
+
+        //Memoria de programa (error 1), EEPROM (2) y palabra de configuracion (3)
+        private int transferirTodo(byte comando, ushort[] prog, ushort[] eeprom, ushort[] pal)
+        {
+            hechos = 0;
+            int resultado = transferir(comando, 0x0000, prog, 1);
+            if (resultado == 0) resultado = transferir(comando, 0x2100, eeprom, 2);
+            if (resultado == 0) resultado = transferir(comando, 0x2007, pal, 3);
+            return resultado;
+        }
+
+        //Lee el microbot en los buffers auxiliares
+        public int leerPic()
+        {
+            ushort[] eeprom = new ushort[Program.BYTES_EEPROM];
+            int resultado = transferirTodo(0x02, programaAux, eeprom, palabraAux);
+            for (int i = 0; i < Program.BYTES_EEPROM; i++) datosAux[i] = (byte)eeprom[i];
+            return resultado;
+        }
+
+        //Graba en el microbot los buffers principales
+        public int grabarPic()
+        {
+            ushort[] eeprom = new ushort[Program.BYTES_EEPROM];
+            for (int i = 0; i < Program.BYTES_EEPROM; i++) eeprom[i] = datos[i];
+            return transferirTodo(0x03, programa, eeprom, palabra);
+        }
+
+        //Lee el microbot y lo compara con los buffers principales
+        public int verificarPic()
+        {
+            int resultado = leerPic();
+            if (resultado != 0) return resultado;
+            return verificacion();
+        }
+
+        //Borra la memoria de programa (error 1) y la EEPROM (error 2)
+        public int borrarPic()
+        {
+            byte[] respuesta = new byte[64];
+            for (byte zona = 0; zona < 2; zona++)
+            {
+                if (enviarComando(new byte[] { 0x04, zona }, respuesta) < 2) return 11;
+                if (respuesta[1] == 0) return zona + 1;
+                if (avanzar(50 * (zona + 1))) return 4;
+            }
+            return 0;
+        }
+
+        //Comando RF: true si la base responde ok
+        private bool comandoRF(byte[] paquete)
+        {
+            byte[] respuesta = new byte[64];
+            return enviarComando(paquete, respuesta) >= 2 && respuesta[1] == 1;
+        }
+
+        public bool RF_conectar(byte canal, byte dirPropia)
+        {
+            return comandoRF(new byte[] { 0x05, canal, dirPropia });
+        }
+
+        public bool RF_desconectar()
+        {
+            return comandoRF(new byte[] { 0x06 });
+        }
+
+        public bool RF_enviar(byte dirDestino, byte[] datosEnvio)
+        {
+            byte[] paquete = new byte[10];
+            paquete[0] = 0x07;
+            paquete[1] = dirDestino;
+            datosEnvio.CopyTo(paquete, 2);
+            return comandoRF(paquete);
+        }
+
+        //Pregunta a la base si ha recibido una trama RF y la deja en datosRF para el log
+        public void op_eventoEscucharRF()
+        {
+            byte[] respuesta = new byte[64];
+            if (enviarComando(new byte[] { 0x08 }, respuesta) < 11 || respuesta[1] == 0) return;
+            string linea = "Recibido de " + respuesta[2] + ":";
+            for (int i = 3; i < 11; i++) linea += " " + respuesta[i];
+            lock (this)
+            {
+                datosRF += linea + "\r\n";
+                mostrar = 1;
+            }
+        }
+
+        public void RF_salir()
+        {
+            ClosePipes();
+            pipeStatus = false;
         }
 
         /// <summary>

@@ -45,6 +45,7 @@ namespace usb_api
             {
                 case BootCommands.WRITE_FLASH:
                 case BootCommands.WRITE_EEDATA:
+                case BootCommands.WRITE_CONFIG:
                     // Wire order is count, then address low, high, upper: address[2] goes first
                     // and address[0] last. The length argument is ignored here and data.Length is
                     // sent, so data must hold at most 255 bytes.
@@ -260,6 +261,7 @@ namespace usb_api
                 address[1] = 0;
                 address[2] = 0;
                 status = EasyBootCommand(BootCommands.WRITE_CONFIG, 0, address, vpic.ConfigWords, out reply);
+                EasyBootCommand(BootCommands.READ_CONFIG, (byte)vpic.ConfigWords.Length, address, null, out reply);
                 if (!Compare(reply,vpic.ConfigWords))
                     return 5;
             }
