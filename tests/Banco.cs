@@ -29,7 +29,7 @@ namespace EvnoNo.Tests
             return ventana;
         }
 
-        //Base en modo usuario con el microbot encendido
+        //Estado del sustituto: base (user, boot o none), microbot (on, off o none) y bateria
         public static void Estado(string baseUsb, string microbot, string bateria)
         {
             Environment.SetEnvironmentVariable("MPUSBAPI_BASE", baseUsb);

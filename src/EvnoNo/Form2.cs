@@ -66,5 +66,14 @@ namespace EvnoNo
         {
             InitializeComponent();
         }
+
+        //Pone el titulo y las dos lineas y muestra el mensaje
+        public void mostrar(string titulo, string linea1, string linea2)
+        {
+            this.Text = titulo;
+            label1.Text = linea1;
+            label2.Text = linea2;
+            this.ShowDialog();
+        }
     }
 }

@@ -119,10 +119,8 @@ namespace EvnoNo
                 object valor = tablaEEPROM[i % 16, i / 16].Value;
                 if (valor == null || !byte.TryParse(valor.ToString().Trim(), NumberStyles.AllowHexSpecifier, null, out nuevos[i]))
                 {
-                    ventanaMensaje.Text = "ERROR";
-                    ventanaMensaje.label1.Text = String.Format("Valor no válido en la dirección 0x{0:X2}.", i);
-                    ventanaMensaje.label2.Text = "Cada dato debe ser un byte hexadecimal (00 a FF).";
-                    ventanaMensaje.ShowDialog();
+                    ventanaMensaje.mostrar("ERROR", String.Format("Valor no válido en la dirección 0x{0:X2}.", i),
+                                           "Cada dato debe ser un byte hexadecimal (00 a FF).");
                     return;
                 }
             }

@@ -92,14 +92,6 @@ namespace EvnoNo
         #endregion
         #region Control de eventos
 
-        private void mensaje(string titulo, string linea1, string linea2)
-        {
-            ventana.ventanaMensaje.Text = titulo;
-            ventana.ventanaMensaje.label1.Text = linea1;
-            ventana.ventanaMensaje.label2.Text = linea2;
-            ventana.ventanaMensaje.ShowDialog();
-        }
-
         private void botonActualizar_Click(object sender, EventArgs e)
         {
             if (openFileDialog1.ShowDialog() != DialogResult.OK) return;
@@ -108,7 +100,7 @@ namespace EvnoNo
             lector.ReadHEX(vpic);
             if (!lector.IsValid)
             {
-                mensaje("ERROR", "El archivo no respeta el formato hexadecimal esperado.", "El checksum de algun segmento del fichero es incorrecto.");
+                ventana.ventanaMensaje.mostrar("ERROR", "El archivo no respeta el formato hexadecimal esperado.", "El checksum de algun segmento del fichero es incorrecto.");
                 return;
             }
 
@@ -121,20 +113,20 @@ namespace EvnoNo
             {
                 case 1: //Exito: arrancar la base con el nuevo programa
                     bootloader.Execute();
-                    mensaje("Mensaje", "El firmware de la base se ha actualizado correctamente.", "");
+                    ventana.ventanaMensaje.mostrar("Mensaje", "El firmware de la base se ha actualizado correctamente.", "");
                     this.Close();
                     break;
                 case 2:
-                    mensaje("ERROR", "Ha ocurrido un error durante la actualización.", "La grabación de la memoria de programa ha fallado.");
+                    ventana.ventanaMensaje.mostrar("ERROR", "Ha ocurrido un error durante la actualización.", "La grabación de la memoria de programa ha fallado.");
                     break;
                 case 3:
-                    mensaje("ERROR", "Ha ocurrido un error durante la actualización.", "La grabación de la memoria EEPROM ha fallado.");
+                    ventana.ventanaMensaje.mostrar("ERROR", "Ha ocurrido un error durante la actualización.", "La grabación de la memoria EEPROM ha fallado.");
                     break;
                 case 4:
-                    mensaje("ERROR", "Ha ocurrido un error durante la actualización.", "La grabación de las posiciones ID ha fallado.");
+                    ventana.ventanaMensaje.mostrar("ERROR", "Ha ocurrido un error durante la actualización.", "La grabación de las posiciones ID ha fallado.");
                     break;
                 default:
-                    mensaje("ERROR", "Ha ocurrido un error durante la actualización.", "La grabación de las palabras de configuración ha fallado.");
+                    ventana.ventanaMensaje.mostrar("ERROR", "Ha ocurrido un error durante la actualización.", "La grabación de las palabras de configuración ha fallado.");
                     break;
             }
         }

@@ -224,19 +224,11 @@ namespace EvnoNo
         #endregion
         #region Funciones auxiliares
 
-        private void mensaje(string linea1, string linea2)
-        {
-            ventana.ventanaMensaje.Text = "ERROR";
-            ventana.ventanaMensaje.label1.Text = linea1;
-            ventana.ventanaMensaje.label2.Text = linea2;
-            ventana.ventanaMensaje.ShowDialog();
-        }
-
         //Lee un byte decimal (0 a 255) de un campo; si no lo es avisa y devuelve false
         private bool leerByte(TextBox campo, string nombre, out byte valor)
         {
             if (byte.TryParse(campo.Text.Trim(), out valor)) return true;
-            mensaje("Valor no válido en " + nombre + ".", "Escriba un número de 0 a 255.");
+            ventana.ventanaMensaje.mostrar("ERROR", "Valor no válido en " + nombre + ".", "Escriba un número de 0 a 255.");
             campo.Focus();
             return false;
         }
@@ -252,7 +244,7 @@ namespace EvnoNo
             ventana.hilos.matarStatus();                    //Parar la integracion con la base
             if (!ventana.API.RF_conectar(canal, dirPropia))
             {
-                mensaje("No se ha podido conectar el módulo RF.", "La base no ha aceptado la conexión.");
+                ventana.ventanaMensaje.mostrar("ERROR", "No se ha podido conectar el módulo RF.", "La base no ha aceptado la conexión.");
                 ventana.hilos.arrancarStatus();             //Integrar con la base otra vez
                 return;
             }
@@ -292,7 +284,7 @@ namespace EvnoNo
             bool enviado = ventana.API.RF_enviar(dirDestino, datos);
             ventana.hilos.arrancarEscucharRF();             //Escuchar de nuevo
             if (!enviado)
-                mensaje("No se ha podido enviar la trama RF.", "La base no ha aceptado el envío.");
+                ventana.ventanaMensaje.mostrar("ERROR", "No se ha podido enviar la trama RF.", "La base no ha aceptado el envío.");
         }
 
         //Llamada por el timer de Hilos: pasa al log lo que op_eventoEscucharRF ha dejado en datosRF
