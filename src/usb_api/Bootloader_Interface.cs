@@ -179,6 +179,9 @@ namespace usb_api
 
             //Pre-erase all flash, eeprom, and ID locs
             status = Erase(vpic);
+            // A failed erase is reported as a program memory failure, before anything is written.
+            if (status != 1)
+                return 2;
 
             // Program memory below 0x800 is never written. Only whole 16-byte blocks are written,
             // so a remainder shorter than 16 bytes at the end is not sent.
@@ -318,7 +321,8 @@ namespace usb_api
                 {
                     bytestoread = vpic.EEPROM.Length - EECounter;
                 }
-                address[2] = (byte)EECounter;
+                address[1] = (byte)((EECounter / 0x100) % 0x100);
+                address[2] = (byte)(EECounter % 0x100);
                 result = EasyBootCommand(BootCommands.READ_EEDATA, (byte)bytestoread, address, null, out EEReadbuffer);
 
                 if (result != 1)
