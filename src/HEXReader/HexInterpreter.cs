@@ -32,109 +32,120 @@ namespace HEXReader
         public uint ReadHEX(VirtualPIC pic)
         {
             hexread = new StreamReader(FileName);
-            //Get HEXLines until End Of File Hex Line is read.
-            pic.ProgMem = new byte[pic.ProgMemCapacity];
-            for (int k = 0; k < pic.ProgMemCapacity; k++)
+            // The reader is closed even when a malformed line or a record past an array end throws.
+            try
             {
-                pic.ProgMem[k] = 0xFF;
-            }
-            IsValid = true;
-            HexLine readhexline = new HexLine(hexread.ReadLine());
-            while ((readhexline.Type != 0x01) && (!hexread.EndOfStream))
-            {
-                switch (readhexline.Type)
+                //Get HEXLines until End Of File Hex Line is read.
+                pic.ProgMem = new byte[pic.ProgMemCapacity];
+                for (int k = 0; k < pic.ProgMemCapacity; k++)
                 {
-                    //Data Record
-                    case 0x00:
-                        // 16-bit offset within the segment, e.g. address bytes 0x12 0x34 give
-                        // 0x1234.
-                        IntAddress = 0x100 * readhexline.Address[0] + readhexline.Address[1];
-                        //Program Memory
-                        if (AddressMSB == 0x00)
-                        {
-                            for (int k = 0; k < readhexline.Length; k++)
-                            {
-                                pic.ProgMem[k + IntAddress] = readhexline.Data[k];
-                            }
-                        }
-                        //EEPROM
-                        else if (AddressMSB == 0xF0)
-                        {
-                            if (pic.EEPROM == null)
-                            {
-                                pic.EEPROM = new byte[pic.EEPROMCapacity];
-                                for (int k = 0; k < pic.EEPROMCapacity; k++)
-                                {
-                                    pic.EEPROM[k] = 0xFF;
-                                }
-                            }
-                            for (int k = 0; k < readhexline.Length; k++)
-                            {
-                                // EEPROM, ID and config records are indexed by the low address
-                                // byte only. Data past the array end throws; IDlocs has just 8
-                                // bytes.
-                                pic.EEPROM[k + readhexline.Address[1]] = readhexline.Data[k];
-                            }
-                        }
-                        else if (AddressMSB == 0x20)
-                        {
-                            if (pic.IDlocs == null)
-                            {
-                                pic.IDlocs = new byte[8];
-                            }
-                            for (int k = 0; k < readhexline.Length; k++)
-                            {
-                                pic.IDlocs[k + readhexline.Address[1]] = readhexline.Data[k];
-                            }
-                        }
-                        else if (AddressMSB == 0x30)
-                        {
-                            
-                            if (pic.ConfigWords == null)
-                            {
-                                pic.ConfigWords = new byte[pic.ConfigWordsNumBytes];
-                             
-                            }
-                            for (int k = 0; k < readhexline.Length; k++)
-                            {
-                               pic.ConfigWords[k + readhexline.Address[1]] = readhexline.Data[k];
-                            }
-                        }
-                        break;
-                    //Extended Linear Address Record
-                    case 0x04:
-                        // Only the low byte of the upper address word is kept.
-                        AddressMSB = readhexline.Data[1];
-                        break;
-                    default:
-                        break;
+                    pic.ProgMem[k] = 0xFF;
                 }
-                readhexline = new HexLine(hexread.ReadLine());
-                // A bad checksum does not stop reading. It clears IsValid and shows a message box
-                // from HexLine.
+                IsValid = true;
+                HexLine readhexline = new HexLine(hexread.ReadLine());
                 if (!readhexline.IsValid())
                 {
                     IsValid = false;
                 }
-            }
-            //chop off whatever portion of ProgMem on the end is empty
-            int end = pic.ProgMemCapacity - 1;
-            for (; end > 0; end--)
-            {
-                if (pic.ProgMem[end] != 0xFF)
+                while ((readhexline.Type != 0x01) && (!hexread.EndOfStream))
                 {
-                    break;
+                    switch (readhexline.Type)
+                    {
+                        //Data Record
+                        case 0x00:
+                            // 16-bit offset within the segment, e.g. address bytes 0x12 0x34 give
+                            // 0x1234.
+                            IntAddress = 0x100 * readhexline.Address[0] + readhexline.Address[1];
+                            //Program Memory
+                            if (AddressMSB == 0x00)
+                            {
+                                for (int k = 0; k < readhexline.Length; k++)
+                                {
+                                    pic.ProgMem[k + IntAddress] = readhexline.Data[k];
+                                }
+                            }
+                            //EEPROM
+                            else if (AddressMSB == 0xF0)
+                            {
+                                if (pic.EEPROM == null)
+                                {
+                                    pic.EEPROM = new byte[pic.EEPROMCapacity];
+                                    for (int k = 0; k < pic.EEPROMCapacity; k++)
+                                    {
+                                        pic.EEPROM[k] = 0xFF;
+                                    }
+                                }
+                                for (int k = 0; k < readhexline.Length; k++)
+                                {
+                                    // EEPROM, ID and config records are indexed by the low address
+                                    // byte only. Data past the array end throws; IDlocs has just 8
+                                    // bytes.
+                                    pic.EEPROM[k + readhexline.Address[1]] = readhexline.Data[k];
+                                }
+                            }
+                            else if (AddressMSB == 0x20)
+                            {
+                                if (pic.IDlocs == null)
+                                {
+                                    pic.IDlocs = new byte[8];
+                                }
+                                for (int k = 0; k < readhexline.Length; k++)
+                                {
+                                    pic.IDlocs[k + readhexline.Address[1]] = readhexline.Data[k];
+                                }
+                            }
+                            else if (AddressMSB == 0x30)
+                            {
+                            
+                                if (pic.ConfigWords == null)
+                                {
+                                    pic.ConfigWords = new byte[pic.ConfigWordsNumBytes];
+                             
+                                }
+                                for (int k = 0; k < readhexline.Length; k++)
+                                {
+                                   pic.ConfigWords[k + readhexline.Address[1]] = readhexline.Data[k];
+                                }
+                            }
+                            break;
+                        //Extended Linear Address Record
+                        case 0x04:
+                            // Only the low byte of the upper address word is kept.
+                            AddressMSB = readhexline.Data[1];
+                            break;
+                        default:
+                            break;
+                    }
+                    readhexline = new HexLine(hexread.ReadLine());
+                    // A bad checksum does not stop reading. It clears IsValid and shows a message box
+                    // from HexLine.
+                    if (!readhexline.IsValid())
+                    {
+                        IsValid = false;
+                    }
                 }
+                //chop off whatever portion of ProgMem on the end is empty
+                int end = pic.ProgMemCapacity - 1;
+                for (; end > 0; end--)
+                {
+                    if (pic.ProgMem[end] != 0xFF)
+                    {
+                        break;
+                    }
+                }
+                //Align length to the chunks, add 16 to compensate for leastsignificantprogmem=0.
+                int align_to = end - (end % 16) + 16;
+                byte[] temppic = new byte[align_to];
+                for (int k = 0; k < align_to; k++)
+                {
+                    temppic[k] = pic.ProgMem[k];
+                }
+                pic.ProgMem = temppic;
             }
-            //Align length to the chunks, add 16 to compensate for leastsignificantprogmem=0.
-            int align_to = end - (end % 16) + 16;
-            byte[] temppic = new byte[align_to];
-            for (int k = 0; k < align_to; k++)
+            finally
             {
-                temppic[k] = pic.ProgMem[k];
+                hexread.Close();
             }
-            pic.ProgMem = temppic;
-            hexread.Close();
             // Always 1. Check IsValid for checksum errors.
             return 1;
         }
