@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Windows.Forms;
 using NUnit.Framework;
 using EvnoNo;
@@ -53,6 +54,34 @@ namespace EvnoNo.Tests
             Assert.AreEqual(0, ventana.API.statusMicrobot());
             Banco.Estado("none", "on", null);
             Assert.AreEqual(2, ventana.API.probarGrabador());
+        }
+
+        //Lo que el hilo de status lee de la base se muestra en el hilo de la ventana
+        [Test]
+        public void StatusCambiaLaVentanaEnSuHilo()
+        {
+            IntPtr creada = ventana.Handle;
+            Banco.Estado("user", "off", "57");
+            Thread principal = Thread.CurrentThread;
+            int cambios = 0, fuera = 0;
+            EventHandler anotar = delegate { cambios++; if (Thread.CurrentThread != principal) fuera++; };
+            ToolStripItem baseStatus = (ToolStripItem)Banco.Campo(ventana, "BaseStatusText");
+            baseStatus.Text = "";
+            ventana.GartaviaStatus.Text = "";
+            baseStatus.TextChanged += anotar;
+            ventana.GartaviaStatus.TextChanged += anotar;
+            ventana.hilos.arrancarStatus();
+            for (int i = 0; i < 50 && cambios < 2; i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(100);
+            }
+            ventana.hilos.matarStatus();
+            baseStatus.TextChanged -= anotar;
+            ventana.GartaviaStatus.TextChanged -= anotar;
+            Assert.AreEqual(0, fuera);
+            Assert.AreEqual("Conectada", baseStatus.Text);
+            Assert.AreEqual("Gartavia apagado", ventana.GartaviaStatus.Text);
         }
 
         [Test]

@@ -1,4 +1,6 @@
 using System;
+using System.Threading;
+using System.Windows.Forms;
 using NUnit.Framework;
 using EvnoNo;
 
@@ -30,6 +32,28 @@ namespace EvnoNo.Tests
 
             Assert.IsTrue(API.RF_desconectar());
             Assert.IsFalse(API.RF_enviar(7, datos));
+        }
+
+        //Panel RF: el hilo de Hilos lo abre o lo cierra, y lo anuncia, a traves del hilo de la ventana
+        [Test]
+        public void PanelRFCambiaEnElHiloDeLaVentana()
+        {
+            Form1 ventana = Banco.Ventana();
+            IntPtr creada = ventana.Handle;
+            Form7 panel = ventana.API.modRF;
+            bool visible = panel.Visible;
+            Thread hilo = null;
+            EventHandler anotar = delegate { hilo = Thread.CurrentThread; };
+            ventana.textoExplicativo.TextChanged += anotar;
+            ventana.hilos.arrancarventaRF();
+            for (int i = 0; i < 50 && panel.Visible == visible; i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(100);
+            }
+            ventana.textoExplicativo.TextChanged -= anotar;
+            Assert.AreNotEqual(visible, panel.Visible);
+            Assert.AreSame(Thread.CurrentThread, hilo);
         }
     }
 }

@@ -606,8 +606,8 @@ namespace EvnoNo
             API = new Program(this, moduloRF);
             hilos = new Hilos(this, moduloRF);
             ventanaActualizar = new Form5(this);                                    //Crear ventana actualizar
-            // Lets the status and RF threads started by hilos write to these controls directly.
-            // Every handler that starts work on those threads depends on this flag staying false.
+            // The status and RF threads started by hilos hand their control changes to the
+            // window's thread (enVentana, Hilos.ventaRF). This flag only turns the check off.
             CheckForIllegalCrossThreadCalls = false;                                //Evitar problemas de threads
             // Called after InitializeComponent and ventanaLectura exist, so the WDT checkbox
             // starts out matching Program.palabraAux[0].
@@ -705,55 +705,20 @@ namespace EvnoNo
         {
 
             int count = API.probarGrabador();
-            // Standby tears down RF listening and clears every RF field. This keeps values from an
-            // earlier session from showing after the base comes back.
-            if (count == 2) //Standby
-            {
-                act_count = 0;
+            // Standby tears down RF listening here, on the calling thread, because that can wait
+            // up to a second.
+            if (count == 2)
                 hilos.matarEscucharRF();
-
-                moduloRF.textDato7.Clear();         //Limpiar datos RF
-                moduloRF.textDato6.Clear();
-                moduloRF.textDato5.Clear();
-                moduloRF.textDato4.Clear();
-                moduloRF.textDato3.Clear();
-                moduloRF.textDato2.Clear();
-                moduloRF.textDato1.Clear();
-                moduloRF.textDato0.Clear();
-                moduloRF.textDirDestino.Clear();
-                moduloRF.textDirPropia.Clear();
-                moduloRF.textCanal.Clear();
-
-
-                // The icon is only swapped when leaving a known state. If the label already reads
-                // "Desconec.", the image is left as it is.
-                if (BaseStatusText.Text == "Conectada" || BaseStatusText.Text == "Actuali.")
-                {
-                    BaseStatus.Image = Resources.emblem_unreadable;
-                }
-                moduloRF.groupRF.Enabled = false;       //Desabilitar datos RF
-                groupAcciones.Enabled = false;          //Desabilitar acciones Micobot
-                groupBatería.Enabled = false;           //Desabilitar batería
-                actualizarFirmwareToolStripMenuItem.Enabled = false;
-                conectarToolStripMenuItem.Enabled = false;
-                BaseStatusText.Text = "Desconec.";
-                FirmVer.Text = "";
-            }
-            else if (count == 1) //Updating
+            // The rest changes controls, so it is done on the window's thread.
+            enVentana(delegate
             {
-                // The "Actuali." state is only shown after two consecutive updating replies, so a
-                // single updating reply between other states does not switch the UI into update
-                // mode.
-                act_count++;
-                if (act_count == 2) // 2 * Estados del grabador
+                // Standby clears every RF field. This keeps values from an earlier session from
+                // showing after the base comes back.
+                if (count == 2) //Standby
                 {
                     act_count = 0;
-                    if (BaseStatusText.Text == "Desconec.")
-                    {
-                        BaseStatus.Image = Resources.system_software_update;
-                    }
-                    BaseStatusText.Text = "Actuali.";
-                    moduloRF.textDato7.Clear();             //Limpiar datos RF
+
+                    moduloRF.textDato7.Clear();         //Limpiar datos RF
                     moduloRF.textDato6.Clear();
                     moduloRF.textDato5.Clear();
                     moduloRF.textDato4.Clear();
@@ -764,27 +729,69 @@ namespace EvnoNo
                     moduloRF.textDirDestino.Clear();
                     moduloRF.textDirPropia.Clear();
                     moduloRF.textCanal.Clear();
+
+
+                    // The icon is only swapped when leaving a known state. If the label already reads
+                    // "Desconec.", the image is left as it is.
+                    if (BaseStatusText.Text == "Conectada" || BaseStatusText.Text == "Actuali.")
+                    {
+                        BaseStatus.Image = Resources.emblem_unreadable;
+                    }
+                    moduloRF.groupRF.Enabled = false;       //Desabilitar datos RF
+                    groupAcciones.Enabled = false;          //Desabilitar acciones Micobot
+                    groupBatería.Enabled = false;           //Desabilitar batería
+                    actualizarFirmwareToolStripMenuItem.Enabled = false;
                     conectarToolStripMenuItem.Enabled = false;
-                    actualizarFirmwareToolStripMenuItem.Enabled = true;
+                    BaseStatusText.Text = "Desconec.";
+                    FirmVer.Text = "";
                 }
-            }
-            else //Conectado
-            {
-                act_count = 0;
-                // The icon is only changed on the transition from disconnected. Staying connected
-                // keeps whatever image was last set.
-                if (BaseStatusText.Text == "Desconec.")
+                else if (count == 1) //Updating
                 {
-                    BaseStatus.Image = Resources.emblem_system1;
+                    // The "Actuali." state is only shown after two consecutive updating replies, so a
+                    // single updating reply between other states does not switch the UI into update
+                    // mode.
+                    act_count++;
+                    if (act_count == 2) // 2 * Estados del grabador
+                    {
+                        act_count = 0;
+                        if (BaseStatusText.Text == "Desconec.")
+                        {
+                            BaseStatus.Image = Resources.system_software_update;
+                        }
+                        BaseStatusText.Text = "Actuali.";
+                        moduloRF.textDato7.Clear();             //Limpiar datos RF
+                        moduloRF.textDato6.Clear();
+                        moduloRF.textDato5.Clear();
+                        moduloRF.textDato4.Clear();
+                        moduloRF.textDato3.Clear();
+                        moduloRF.textDato2.Clear();
+                        moduloRF.textDato1.Clear();
+                        moduloRF.textDato0.Clear();
+                        moduloRF.textDirDestino.Clear();
+                        moduloRF.textDirPropia.Clear();
+                        moduloRF.textCanal.Clear();
+                        conectarToolStripMenuItem.Enabled = false;
+                        actualizarFirmwareToolStripMenuItem.Enabled = true;
+                    }
                 }
-                moduloRF.groupRF.Enabled = true;        //Habilitar datos RF
-                conectarToolStripMenuItem.Enabled = true;
-                actualizarFirmwareToolStripMenuItem.Enabled = false;
-                BaseStatusText.Text = "Conectada";
-                // The firmware text is refreshed on every connected poll, so it follows
-                // API.VersionMayor, VersionMinor and VersionRevision as they change.
-                FirmVer.Text = API.VersionMayor + "." + API.VersionMinor + "." + API.VersionRevision;
-            }
+                else //Conectado
+                {
+                    act_count = 0;
+                    // The icon is only changed on the transition from disconnected. Staying connected
+                    // keeps whatever image was last set.
+                    if (BaseStatusText.Text == "Desconec.")
+                    {
+                        BaseStatus.Image = Resources.emblem_system1;
+                    }
+                    moduloRF.groupRF.Enabled = true;        //Habilitar datos RF
+                    conectarToolStripMenuItem.Enabled = true;
+                    actualizarFirmwareToolStripMenuItem.Enabled = false;
+                    BaseStatusText.Text = "Conectada";
+                    // The firmware text is refreshed on every connected poll, so it follows
+                    // API.VersionMayor, VersionMinor and VersionRevision as they change.
+                    FirmVer.Text = API.VersionMayor + "." + API.VersionMinor + "." + API.VersionRevision;
+                }
+            });
         }
         /// <summary>
         /// Maps statusMicrobot codes to UI state: 1 means on and connected, 2 means connected but
@@ -792,6 +799,12 @@ namespace EvnoNo
         /// </summary>
         public void op_botonstatusMicrobot() //Probar si hay microbot conectado
         {
+            // From the status thread all of it, the query included, is done on the window's thread.
+            if (InvokeRequired)
+            {
+                enVentana(op_botonstatusMicrobot);
+                return;
+            }
             int resul = API.statusMicrobot();
             if (resul == 1) //Conectado
             {
@@ -846,6 +859,18 @@ namespace EvnoNo
                 editarMemoriaEEPROMToolStripMenuItem.Enabled = false;
                 palabraDeConfiguraciónToolStripMenuItem.Enabled = false;
             }
+        }
+        /// <summary>
+        /// Runs cambio at once on the window's thread. From another thread it is queued there, and
+        /// dropped if matarStatus has stopped the status in the meantime, so that it cannot undo
+        /// what an action has set.
+        /// </summary>
+        private void enVentana(MethodInvoker cambio)
+        {
+            if (!InvokeRequired)
+                cambio();
+            else
+                BeginInvoke(new MethodInvoker(delegate { if (hilos.statusArrancado()) cambio(); }));
         }
         /// <summary>
         /// Same status codes as op_botonstatusMicrobot, but a failure also shows a modal error. The
@@ -957,6 +982,7 @@ namespace EvnoNo
             bool activado = testMicrobot();     //Check de integridad del microbot
             if (!activado) //Aborto proceso por error en Gartavia
             {
+                this.Cursor = Cursors.Arrow;
                 hilos.arrancarStatus();              //Integrar con la base otra vez
                 return;
             }
@@ -1278,6 +1304,7 @@ namespace EvnoNo
             bool activado = testMicrobot();     //Check de integridad del microbot
             if (!activado) //Aborto proceso por error en Gartavia
             {
+                this.Cursor = Cursors.Arrow;
                 hilos.arrancarStatus();              //Integrar con la base otra vez
                 return;
             }

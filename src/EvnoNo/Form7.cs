@@ -212,15 +212,6 @@ namespace EvnoNo
             this.ventana = v;
         }
 
-        //Hilos muestra y oculta el panel desde su propio hilo: el cambio se hace en el hilo de la ventana
-        protected override void SetVisibleCore(bool value)
-        {
-            if (this.IsHandleCreated && this.InvokeRequired)
-                this.Invoke(new MethodInvoker(delegate { SetVisibleCore(value); }));
-            else
-                base.SetVisibleCore(value);
-        }
-
         #endregion
         #region Funciones auxiliares
 

@@ -1,13 +1,14 @@
 using System;
 using System.Threading;
 using System.Timers;
+using System.Windows.Forms;
 
 namespace EvnoNo
 {
     /// <summary>
-    /// Four background threads, each with one timer. Elapsed handlers run on thread-pool threads,
-    /// not on the thread that created the timer, so priority changes on these threads do not reach
-    /// the handlers.
+    /// Four background threads, each with one timer. Elapsed handlers run on thread-pool threads
+    /// (temp3's on the RF panel's thread), not on the thread that created the timer, so priority
+    /// changes on these threads do not reach the handlers.
     /// </summary>
     public class Hilos
     {
@@ -18,6 +19,7 @@ namespace EvnoNo
         /// Static, so building a second Hilos replaces the events that every instance waits on.
         /// </summary>
         private static ManualResetEvent eventoPrincipal;
+        private static ManualResetEvent eventoPrincipalRF;
         private static ManualResetEvent eventoRF;
         private static ManualResetEvent eventoStatus;
         private static ManualResetEvent eventoStopThread;
@@ -44,6 +46,7 @@ namespace EvnoNo
 
             //inicializamos los eventos
             eventoPrincipal = new ManualResetEvent(false);
+            eventoPrincipalRF = new ManualResetEvent(false);
             eventoRF = new ManualResetEvent(false);
             eventoStatus = new ManualResetEvent(false);
             eventoStopThread = new ManualResetEvent(false);
@@ -106,10 +109,10 @@ namespace EvnoNo
             eventoRF.Reset();
 
             //Wait for thread to signal us we can continue 
-            eventoPrincipal.Reset();
-            // The next tick handler signals eventoPrincipal after its API call and then blocks on
+            eventoPrincipalRF.Reset();
+            // The next tick handler signals eventoPrincipalRF after its API call and then blocks on
             // the reset eventoRF. After 1000 ms this gives up without reporting it.
-            eventoPrincipal.WaitOne(1000, false);
+            eventoPrincipalRF.WaitOne(1000, false);
 
             //paramos el timer3
             temp3.Stop();
@@ -126,6 +129,8 @@ namespace EvnoNo
         {
             //Instancia un objeto timer con el intervalo minimo
             temp1 = new System.Timers.Timer(0.0000001);
+            // One tick per Start: the handler starts it again when it is done
+            temp1.AutoReset = false;
 
             //creates an event handler to run when the timer's countdown expires.. 
             //in this case, call the eventoEscucharRF procedure
@@ -144,7 +149,7 @@ namespace EvnoNo
         //hilo para ir escuchando al modulo RF
         private void eventoEscucharRF(object source, ElapsedEventArgs e)
         {
-            // Stopping first means a tick cannot start a second run while this one is in the API
+            // temp1 does not auto-reset, so no second tick starts while this one is in the API
             // call or waiting on eventoRF.
             temp1.Stop();
 
@@ -152,7 +157,7 @@ namespace EvnoNo
             API.op_eventoEscucharRF();
 
             //Set the event to signaled
-            eventoPrincipal.Set();
+            eventoPrincipalRF.Set();
 
             //Suspend the thread until the main thread finishes the event
            //the thread stops here until we set the event to signaled
@@ -192,7 +197,7 @@ namespace EvnoNo
             //Wait for thread to signal us we can continue 
             eventoPrincipal.Reset();
 
-            // This shares eventoPrincipal with the RF handler. It waits up to 5000 ms for one
+            // Only the status handler signals eventoPrincipal. This waits up to 5000 ms for one
             // status pass, and the timeout goes unchecked.
             eventoPrincipal.WaitOne(5000, false);
 
@@ -203,6 +208,13 @@ namespace EvnoNo
             TEscucharRF.Priority = ThreadPriority.Normal;
         }
 
+
+        //---------------------------------------------------
+        // True between arrancarStatus and matarStatus
+        public bool statusArrancado()
+        {
+            return eventoStatus.WaitOne(0);
+        }
 
         //---------------------------------------------------
         private void Status_start()
@@ -253,6 +265,8 @@ namespace EvnoNo
             temp3.Enabled = true;
             //Configures the event that will be used when the Timer expires
             temp3.Elapsed += new ElapsedEventHandler(modRF.updateLogBox);
+            // updateLogBox writes the log box, so its ticks run on the panel's thread
+            temp3.SynchronizingObject = modRF;
 
             // Enabled = true followed by Stop leaves temp3 stopped. Only the arrancarEscucharRF
             // methods start it.
@@ -284,59 +298,64 @@ namespace EvnoNo
                 TVentaRF.Priority = ThreadPriority.Highest;
 
                 int x, i;
-                if (!modRF.Visible)
+                // The panel and the main window are changed on the window's thread. This thread
+                // only waits for the toggle to end.
+                venta.Invoke(new MethodInvoker(delegate
                 {
-                    p.X = venta.Location.X;
-                    // The panel starts 55 px below the main window's top-left corner and slides
-                    // 240 px to the right.
-                    p.Y = venta.Location.Y + 55;
-
-                    // This keeps the main window above the panel while the panel moves out from
-                    // its edge.
-                    venta.TopMost = true;
-                    venta.textoExplicativo.Text = "Abriendo módulo RF";
-                    modRF.groupRF.Visible = false;
-                    modRF.textLog.Visible = false;
-
-                    modRF.Visible = true;
-                    modRF.BackColor = System.Drawing.SystemColors.Control;
-                    // 240 one-pixel steps with no delay, so slide speed depends only on how fast
-                    // Location updates.
-                    for (x = 0; x < 240; x++)
+                    if (!modRF.Visible)
                     {
-                        p.X += 1;
-                        modRF.Location = p;
+                        p.X = venta.Location.X;
+                        // The panel starts 55 px below the main window's top-left corner and slides
+                        // 240 px to the right.
+                        p.Y = venta.Location.Y + 55;
+
+                        // This keeps the main window above the panel while the panel moves out from
+                        // its edge.
+                        venta.TopMost = true;
+                        venta.textoExplicativo.Text = "Abriendo módulo RF";
+                        modRF.groupRF.Visible = false;
+                        modRF.textLog.Visible = false;
+
+                        modRF.Visible = true;
+                        modRF.BackColor = System.Drawing.SystemColors.Control;
+                        // 240 one-pixel steps with no delay, so slide speed depends only on how fast
+                        // Location updates.
+                        for (x = 0; x < 240; x++)
+                        {
+                            p.X += 1;
+                            modRF.Location = p;
+                        }
+
+                        venta.textoExplicativo.Text = "Módulo RF abierto";
+                        modRF.textLog.Visible = true;
+                        modRF.groupRF.Visible = true;
+                        venta.TopMost = false;
+                        modRF.BackColor = System.Drawing.SystemColors.MenuHighlight;
+                        venta.botonRFShow.Image = EvnoNo.Properties.Resources.go_first;
+
+                        modRF.Focus();
                     }
-
-                    venta.textoExplicativo.Text = "Módulo RF abierto";
-                    modRF.textLog.Visible = true;
-                    modRF.groupRF.Visible = true;
-                    venta.TopMost = false;
-                    modRF.BackColor = System.Drawing.SystemColors.MenuHighlight;
-                    venta.botonRFShow.Image = EvnoNo.Properties.Resources.go_first;
-
-                    modRF.Focus();
-                }
-                else
-                {
-                    p.X = modRF.Location.X;
-                    p.Y = modRF.Location.Y;
-
-                    modRF.BackColor = System.Drawing.SystemColors.Control;
-                    venta.textoExplicativo.Text = "Cerrando módulo RF";
-                    // This moves back the same 240 px from the panel's current position, not from
-                    // a stored start point.
-                    for (i = 240; i > 0; i--)
+                    else
                     {
-                        p.X -= 1;
-                        modRF.Location = p;
+                        p.X = modRF.Location.X;
+                        p.Y = modRF.Location.Y;
+
+                        modRF.BackColor = System.Drawing.SystemColors.Control;
+                        venta.textoExplicativo.Text = "Cerrando módulo RF";
+                        // This moves back the same 240 px from the panel's current position, not from
+                        // a stored start point.
+                        for (i = 240; i > 0; i--)
+                        {
+                            p.X -= 1;
+                            modRF.Location = p;
+                        }
+                        modRF.BackColor = System.Drawing.SystemColors.MenuHighlight;
+                        modRF.Visible = false;
+                        venta.textoExplicativo.Text = "Módulo RF cerrado";
+                        venta.botonRFShow.Visible = true;
+                        venta.botonRFShow.Image = EvnoNo.Properties.Resources.go_last;
                     }
-                    modRF.BackColor = System.Drawing.SystemColors.MenuHighlight;
-                    modRF.Visible = false;
-                    venta.textoExplicativo.Text = "Módulo RF cerrado";
-                    venta.botonRFShow.Visible = true;
-                    venta.botonRFShow.Image = EvnoNo.Properties.Resources.go_last;
-                }
+                }));
                 TVentaRF.Priority = ThreadPriority.Lowest;
             }
         }

@@ -94,11 +94,13 @@ namespace EvnoNo
 
             try
             {
-                // Any exception escaping the form loop is discarded, so the process simply ends.
+                // An exception escaping the form loop is shown before the process ends.
                 Application.Run(new Form1());
             }
-            catch (System.Exception)
-            { }
+            catch (System.Exception e)
+            {
+                MessageBox.Show(e.Message, "ERROR");
+            }
         }
 
         public unsafe void OpenPipes()
