@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
 using EvnoNo;
 
 namespace EvnoNo.Tests
@@ -35,6 +37,16 @@ namespace EvnoNo.Tests
             Environment.SetEnvironmentVariable("MPUSBAPI_BASE", baseUsb);
             Environment.SetEnvironmentVariable("MPUSBAPI_MICROBOT", microbot);
             Environment.SetEnvironmentVariable("MPUSBAPI_BATERIA", bateria);
+        }
+
+        //Atiende la ventana hasta que hecho se cumple, 5 s a lo sumo
+        public static void Esperar(Func<bool> hecho)
+        {
+            for (int i = 0; i < 50 && !hecho(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(100);
+            }
         }
 
         public static object Campo(object objeto, string nombre)

@@ -71,11 +71,7 @@ namespace EvnoNo.Tests
             baseStatus.TextChanged += anotar;
             ventana.GartaviaStatus.TextChanged += anotar;
             ventana.hilos.arrancarStatus();
-            for (int i = 0; i < 50 && cambios < 2; i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(100);
-            }
+            Banco.Esperar(() => cambios >= 2);
             ventana.hilos.matarStatus();
             baseStatus.TextChanged -= anotar;
             ventana.GartaviaStatus.TextChanged -= anotar;

@@ -46,11 +46,7 @@ namespace EvnoNo.Tests
             EventHandler anotar = delegate { hilo = Thread.CurrentThread; };
             ventana.textoExplicativo.TextChanged += anotar;
             ventana.hilos.arrancarventaRF();
-            for (int i = 0; i < 50 && panel.Visible == visible; i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(100);
-            }
+            Banco.Esperar(() => panel.Visible != visible);
             ventana.textoExplicativo.TextChanged -= anotar;
             Assert.AreNotEqual(visible, panel.Visible);
             Assert.AreSame(Thread.CurrentThread, hilo);
