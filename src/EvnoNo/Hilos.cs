@@ -7,8 +7,8 @@ namespace EvnoNo
 {
     /// <summary>
     /// Four background threads, each with one timer. Elapsed handlers run on thread-pool threads
-    /// (temp3's on the RF panel's thread), not on the thread that created the timer, so priority
-    /// changes on these threads do not reach the handlers.
+    /// (tempMostrar's on the RF panel's thread), not on the thread that created the timer, so
+    /// priority changes on these threads do not reach the handlers.
     /// </summary>
     public class Hilos
     {
@@ -27,15 +27,16 @@ namespace EvnoNo
         private static AutoResetEvent eventoVentaRF;
 
         //timers.  No podemos usar DispatcherTimer porque es sólo para WPF
-        private System.Timers.Timer temp1, temp2, temp3;
+        private System.Timers.Timer tempEscucharRF, tempStatus, tempMostrar;
 
         Program API;
         public Form1 venta;
         public Form7 modRF;
         System.Drawing.Point p = new System.Drawing.Point();
         /// <summary>
-        /// temp1, temp2 and temp3 are created on the started threads, so they can still be null
-        /// right after this returns. The arrancar and matar methods need them to exist first.
+        /// tempEscucharRF, tempStatus and tempMostrar are created on the started threads, so they
+        /// can still be null right after this returns. The arrancar and matar methods need them to
+        /// exist first.
         /// </summary>
         public Hilos(Form1 ventana_principal, Form7 moduloRF)
         {
@@ -79,9 +80,10 @@ namespace EvnoNo
         //---este metodo es para cuando queremos recibir a la vez que enviamos---
         public void arrancarEscucharRF()
         {
-            // This does not start temp1. It only releases a tick handler parked on eventoRF, which
-            // then restarts temp1 itself. Use arrancarEscucharRFFirst when no handler is parked.
-            temp3.Start();
+            // This does not start tempEscucharRF. It only releases a tick handler parked on
+            // eventoRF, which then restarts tempEscucharRF itself. Use arrancarEscucharRFFirst when
+            // no handler is parked.
+            tempMostrar.Start();
             //ponemos la prioridad del thread a HIGHEST
             TEscucharRF.Priority = ThreadPriority.Highest;
 
@@ -91,15 +93,15 @@ namespace EvnoNo
 
         //---------------------------------------------------
         //---este metodo es para cuando queremos recibir SIN estar enviando ningun comando---
-        //el "first" es para que al llamar esta funcion arranque tambien el timer1
+        //el "first" es para que al llamar esta funcion arranque tambien tempEscucharRF
         public void arrancarEscucharRFFirst()
         {
-            // eventoRF is set before temp1 starts so the first tick's handler passes its wait
-            // without blocking.
-            temp3.Start();
+            // eventoRF is set before tempEscucharRF starts so the first tick's handler passes its
+            // wait without blocking.
+            tempMostrar.Start();
             //Set the state to signaled which will release the thread
             eventoRF.Set();
-            temp1.Start();
+            tempEscucharRF.Start();
         }
 
         //---------------------------------------------------
@@ -114,10 +116,10 @@ namespace EvnoNo
             // the reset eventoRF. After 1000 ms this gives up without reporting it.
             eventoPrincipalRF.WaitOne(1000, false);
 
-            //paramos el timer3
-            temp3.Stop();
+            //paramos tempMostrar
+            tempMostrar.Stop();
 
-            //llamamos manualmente a la funcion del timer3 para que se actualice el logBox
+            //llamamos manualmente a la funcion de tempMostrar para que se actualice el logBox
             modRF.updateLogBox(this, new EventArgs());
 
             //ponemos la prioridad del thread a LOWEST
@@ -128,13 +130,13 @@ namespace EvnoNo
         private void escucharRF()
         {
             //Instancia un objeto timer con el intervalo minimo
-            temp1 = new System.Timers.Timer(0.0000001);
+            tempEscucharRF = new System.Timers.Timer(0.0000001);
             // One tick per Start: the handler starts it again when it is done
-            temp1.AutoReset = false;
+            tempEscucharRF.AutoReset = false;
 
             //creates an event handler to run when the timer's countdown expires.. 
             //in this case, call the eventoEscucharRF procedure
-            temp1.Elapsed += new ElapsedEventHandler(eventoEscucharRF);
+            tempEscucharRF.Elapsed += new ElapsedEventHandler(eventoEscucharRF);
 
             // The thread only parks here. eventoStopThread is never set in this class, so it lives
             // until the process ends.
@@ -149,9 +151,9 @@ namespace EvnoNo
         //hilo para ir escuchando al modulo RF
         private void eventoEscucharRF(object source, ElapsedEventArgs e)
         {
-            // temp1 does not auto-reset, so no second tick starts while this one is in the API
-            // call or waiting on eventoRF.
-            temp1.Stop();
+            // tempEscucharRF does not auto-reset, so no second tick starts while this one is in the
+            // API call or waiting on eventoRF.
+            tempEscucharRF.Stop();
 
             //realizamos el evento
             API.op_eventoEscucharRF();
@@ -165,7 +167,7 @@ namespace EvnoNo
 
             // This is reached only once eventoRF is signaled, so after matarEscucharRF the loop
             // stays paused until an arrancar call.
-            temp1.Start();
+            tempEscucharRF.Start();
         }
 
         //---------------------------------------------------
@@ -220,12 +222,12 @@ namespace EvnoNo
         private void Status_start()
         {
             //Instancia un objeto timer con una duracion de 1000 ms..    
-            temp2 = new System.Timers.Timer(1000);
+            tempStatus = new System.Timers.Timer(1000);
 
             //creates an event handler to run when the timer's countdown expires.. 
-            temp2.Elapsed += new ElapsedEventHandler(Status_uBot);
+            tempStatus.Elapsed += new ElapsedEventHandler(Status_uBot);
 
-            temp2.Start();
+            tempStatus.Start();
 
 
 
@@ -242,7 +244,7 @@ namespace EvnoNo
         {
             // eventoStatus starts unsignaled, so the first tick, 1 s after start, runs both checks
             // and then blocks until arrancarStatus.
-            temp2.Stop();
+            tempStatus.Stop();
 
             //obtenemos el status de microboot, y el estado en el que esta la detección del microboot
             venta.op_botonProbarGrabador();
@@ -251,26 +253,26 @@ namespace EvnoNo
             //We just have to say that we have finished this event
             eventoPrincipal.Set();
 
-            // matarStatus resets this, so the handler parks here with temp2 stopped.
+            // matarStatus resets this, so the handler parks here with tempStatus stopped.
             eventoStatus.WaitOne();
 
-            temp2.Start();
+            tempStatus.Start();
         }
 
         //-------------------------------------------------------
         private void MostrarRF()
         {
             //creates the Timer with an interval of 50 ms and Enabled
-            temp3 = new System.Timers.Timer(50);
-            temp3.Enabled = true;
+            tempMostrar = new System.Timers.Timer(50);
+            tempMostrar.Enabled = true;
             //Configures the event that will be used when the Timer expires
-            temp3.Elapsed += new ElapsedEventHandler(modRF.updateLogBox);
+            tempMostrar.Elapsed += new ElapsedEventHandler(modRF.updateLogBox);
             // updateLogBox writes the log box, so its ticks run on the panel's thread
-            temp3.SynchronizingObject = modRF;
+            tempMostrar.SynchronizingObject = modRF;
 
-            // Enabled = true followed by Stop leaves temp3 stopped. Only the arrancarEscucharRF
-            // methods start it.
-            temp3.Stop();
+            // Enabled = true followed by Stop leaves tempMostrar stopped. Only the
+            // arrancarEscucharRF methods start it.
+            tempMostrar.Stop();
 
             while (true)
             {
