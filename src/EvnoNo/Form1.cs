@@ -508,8 +508,8 @@ namespace EvnoNo
             this.GartaviaStatusImagen.InitialImage = Resources.gartavia_no;
             this.GartaviaStatusImagen.Name = "GartaviaStatusImagen";
             this.GartaviaStatusImagen.TabStop = false;
-            this.GartaviaStatusImagen.MouseLeave += new System.EventHandler(this.pictureBox1_MouseLeave);
-            this.GartaviaStatusImagen.MouseEnter += new System.EventHandler(this.pictureBox1_MouseEnter);
+            this.GartaviaStatusImagen.MouseLeave += new System.EventHandler(this.GartaviaStatusImagen_MouseLeave);
+            this.GartaviaStatusImagen.MouseEnter += new System.EventHandler(this.GartaviaStatusImagen_MouseEnter);
             // 
             // pictureBox4
             // 
@@ -526,7 +526,7 @@ namespace EvnoNo
             this.botonRFShow.Name = "botonRFShow";
             this.botonRFShow.UseVisualStyleBackColor = false;
             this.botonRFShow.MouseLeave += new System.EventHandler(this.botonRFShow_MouseLeave);
-            this.botonRFShow.Click += new System.EventHandler(this.button1_Click);
+            this.botonRFShow.Click += new System.EventHandler(this.botonRFShow_Click);
             this.botonRFShow.MouseEnter += new System.EventHandler(this.botonRFShow_MouseEnter);
             // 
             // BaseStatus
@@ -1623,7 +1623,7 @@ namespace EvnoNo
                 textoExplicativo.Text = "Modo actualización. Para actualizar: Ayuda/Actualizar";
             }
         }
-        private void pictureBox1_MouseEnter(object sender, EventArgs e)
+        private void GartaviaStatusImagen_MouseEnter(object sender, EventArgs e)
         {
             if (GartaviaStatus.Text == "Gartavia desconectado")
             {
@@ -1668,7 +1668,7 @@ namespace EvnoNo
         {
             textoExplicativo.Text = "";
         }
-        private void pictureBox1_MouseLeave(object sender, EventArgs e)
+        private void GartaviaStatusImagen_MouseLeave(object sender, EventArgs e)
         {
             textoExplicativo.Text = "";
         }
@@ -1739,7 +1739,7 @@ namespace EvnoNo
 
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void botonRFShow_Click(object sender, EventArgs e)
         {
             hilos.arrancarventaRF();
         }
