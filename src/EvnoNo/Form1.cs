@@ -704,17 +704,17 @@ namespace EvnoNo
         public void op_botonProbarGrabador() //Probar SBOT
         {
 
-            int count = API.probarGrabador();
+            int resul = API.probarGrabador();
             // Standby tears down RF listening here, on the calling thread, because that can wait
             // up to a second.
-            if (count == 2)
+            if (resul == 2)
                 hilos.matarEscucharRF();
             // The rest changes controls, so it is done on the window's thread.
             enVentana(delegate
             {
                 // Standby clears every RF field. This keeps values from an earlier session from
                 // showing after the base comes back.
-                if (count == 2) //Standby
+                if (resul == 2) //Standby
                 {
                     act_count = 0;
 
@@ -745,7 +745,7 @@ namespace EvnoNo
                     BaseStatusText.Text = "Desconec.";
                     FirmVer.Text = "";
                 }
-                else if (count == 1) //Updating
+                else if (resul == 1) //Updating
                 {
                     // The "Actuali." state is only shown after two consecutive updating replies, so a
                     // single updating reply between other states does not switch the UI into update
@@ -996,9 +996,9 @@ namespace EvnoNo
             // setting the abort field, which API is expected to poll. Result codes: 0 ok, 1
             // program, 2 EEPROM, 3 config, 4 aborted, 11 USB failure. Any other value falls
             // through with no message.
-            int count = API.leerPic();
+            int resul = API.leerPic();
             ventanaEnabled(1);
-            if (count == 0)                     //Lectura correcta
+            if (resul == 0)                     //Lectura correcta
             {
                 // The dumps are only filled on success, so the read window never shows a partial
                 // read.
@@ -1009,7 +1009,7 @@ namespace EvnoNo
                 progressBar1.Value = 0;
                 ventanaLectura.ShowDialog();
             }
-            else if (count == 1)                //ERROR Lectura memoria de programa
+            else if (resul == 1)                //ERROR Lectura memoria de programa
             {
                 ventanaMensaje.Text = "ERROR";
                 ventanaMensaje.label1.Text = "Ha ocurrido un error durante la lectura del microbot.";
@@ -1018,7 +1018,7 @@ namespace EvnoNo
                 progressBar1.Value = 0;
                 ventanaMensaje.ShowDialog();
             }
-            else if (count == 2)                //ERROR Lectura memoria de datos
+            else if (resul == 2)                //ERROR Lectura memoria de datos
             {
                 ventanaMensaje.Text = "ERROR";
                 ventanaMensaje.label1.Text = "Ha ocurrido un error durante la lectura del microbot.";
@@ -1027,7 +1027,7 @@ namespace EvnoNo
                 progressBar1.Value = 0;
                 ventanaMensaje.ShowDialog();
             }
-            else if (count == 3)                //ERROR Lectura memoria de configuracion
+            else if (resul == 3)                //ERROR Lectura memoria de configuracion
             {
                 ventanaMensaje.Text = "ERROR";
                 ventanaMensaje.label1.Text = "Ha ocurrido un error durante la lectura del microbot.";
@@ -1036,7 +1036,7 @@ namespace EvnoNo
                 progressBar1.Value = 0;
                 ventanaMensaje.ShowDialog();
             }
-            else if (count == 4)                //ERROR Lectura abortada
+            else if (resul == 4)                //ERROR Lectura abortada
             {
                 ventanaMensaje.Text = "ABORTADO";
                 ventanaMensaje.label1.Text = "Operacion abortada por el usuario.";
@@ -1046,7 +1046,7 @@ namespace EvnoNo
                 progressBar1.Value = 0;
                 ventanaMensaje.ShowDialog();
             }
-            else if (count == 11)                //ERROR Transmisión del USB
+            else if (resul == 11)                //ERROR Transmisión del USB
             {
                 ventanaMensaje.Text = "ERROR";
                 ventanaMensaje.label1.Text = "Ha ocurrido un error durante la grabación.";
@@ -1145,15 +1145,15 @@ namespace EvnoNo
             ventanaEnabled(0);              //Desabilitar HUD y menú            
 
             textoExplicativo.Text = ("Grabando...");
-            int count = API.grabarPic();
-            if (count == 0) //Grabacion correcta
+            int resul = API.grabarPic();
+            if (resul == 0) //Grabacion correcta
             {
                 /*
                  *  NO HAY MENSAJE PORQUE SE ENCADENARA CON VERIFICAR
                  */
                 return true; //Todo fue bien
             }
-            else if (count == 1) //ERROR Grabacion memoria de programa
+            else if (resul == 1) //ERROR Grabacion memoria de programa
             {
                 ventanaMensaje.Text = "ERROR";
                 ventanaMensaje.label1.Text = "Ha ocurrido un error durante la grabación.";
@@ -1165,7 +1165,7 @@ namespace EvnoNo
                 hilos.arrancarStatus();     //Integrar con la base otra vez
                 return false;
             }
-            else if (count == 2) //ERROR Grabacion memoria de datos
+            else if (resul == 2) //ERROR Grabacion memoria de datos
             {
                 ventanaMensaje.Text = "ERROR";
                 ventanaMensaje.label1.Text = "Ha ocurrido un error durante la grabación.";
@@ -1177,7 +1177,7 @@ namespace EvnoNo
                 hilos.arrancarStatus();     //Integrar con la base otra vez
                 return false;
             }
-            else if (count == 3) //ERROR Grabacion memoria de configuracion
+            else if (resul == 3) //ERROR Grabacion memoria de configuracion
             {
                 ventanaMensaje.Text = "ERROR";
                 ventanaMensaje.label1.Text = "Ha ocurrido un error durante la grabación.";
@@ -1189,7 +1189,7 @@ namespace EvnoNo
                 hilos.arrancarStatus();     //Integrar con la base otra vez
                 return false;
             }
-            else if (count == 4) //ERROR Grabacion abortada
+            else if (resul == 4) //ERROR Grabacion abortada
             {
                 textoExplicativo.Text = ("Proceso abortado por el usuario");
                 ventanaMensaje.Text = "ABORTADO";
@@ -1202,7 +1202,7 @@ namespace EvnoNo
                 hilos.arrancarStatus();     //Integrar con la base otra vez
                 return false;
             }
-            else if (count == 11) //ERROR Transmisión del USB
+            else if (resul == 11) //ERROR Transmisión del USB
             {
                 ventanaMensaje.Text = "ERROR";
                 ventanaMensaje.label1.Text = "Ha ocurrido un error durante la grabación.";
@@ -1314,11 +1314,11 @@ namespace EvnoNo
 
             textoExplicativo.Text = ("Borrando...");
             // Same result codes as a read. There is no config-word failure code here.
-            int count = API.borrarPic();
+            int resul = API.borrarPic();
             ventanaEnabled(1);
             // On success the message box is filled in but ShowDialog is not called, so only the
             // status text reports the erase.
-            if (count == 0)
+            if (resul == 0)
             {
                 Program.vaciar();
                 ventanaMensaje.Text = "Mensaje";
@@ -1327,7 +1327,7 @@ namespace EvnoNo
                 textoExplicativo.Text = ("Borrado correctamente");
                 progressBar1.Value = 0;
             }
-            else if (count == 1)
+            else if (resul == 1)
             {
                 ventanaMensaje.Text = "ERROR";
                 ventanaMensaje.label1.Text = "Ha ocurrido un error durante el borrado.";
@@ -1336,7 +1336,7 @@ namespace EvnoNo
                 ventanaMensaje.ShowDialog();
                 progressBar1.Value = 0;
             }
-            else if (count == 2)
+            else if (resul == 2)
             {
                 ventanaMensaje.Text = "ERROR";
                 ventanaMensaje.label1.Text = "Ha ocurrido un error durante el borrado.";
@@ -1345,7 +1345,7 @@ namespace EvnoNo
                 ventanaMensaje.ShowDialog();
                 progressBar1.Value = 0;
             }
-            else if (count == 4)                //ERROR Borrado abortado
+            else if (resul == 4)                //ERROR Borrado abortado
             {
                 textoExplicativo.Text = ("Proceso abortado por el usuario");
                 ventanaMensaje.Text = "ABORTADO";
@@ -1355,7 +1355,7 @@ namespace EvnoNo
                 ventanaMensaje.ShowDialog();
                 progressBar1.Value = 0;
             }
-            else if (count == 11)                //ERROR Transmisión del USB
+            else if (resul == 11)                //ERROR Transmisión del USB
             {
                 ventanaMensaje.Text = "ERROR";
                 ventanaMensaje.label1.Text = "Ha ocurrido un error durante el borrado.";
