@@ -406,15 +406,15 @@ namespace usb_api
             //preerase all EEPROM data: All blocks are erased on the first write to the
             //data eeprom
             //This will have 64B erased
-            byte[] noobdata = new byte[] { 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF };
+            byte[] blankBlock = new byte[] { 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF };
             // EEPROM is erased by writing 0xFF in 16-byte blocks. The step must stay equal to
-            // noobdata.Length.
+            // blankBlock.Length.
             for (int i = 0; i < EEPROMCapacity; i += 0x10)
             {
                 address[1] = (byte)((i / 0x100) % 0x100);
                 address[2] = (byte)(i % 0x100);
 
-                result = EasyBootCommand(BootCommands.WRITE_EEDATA, (byte)noobdata.Length, address, noobdata, out temp);
+                result = EasyBootCommand(BootCommands.WRITE_EEDATA, (byte)blankBlock.Length, address, blankBlock, out temp);
                 if (result != 1) return result;
             }
 
