@@ -79,7 +79,7 @@ namespace HEXReader
             sum = 0x100 - (sum % 0x100);
             if ((byte)sum != Checksum)
             {
-                MessageBox.Show("Line: " + HexEncoding.ToString(Address) + " Checksum read: " + HexEncoding.ToString(new byte[] { (byte)Checksum }) + " Checksum calculated: " + HexEncoding.ToString(new byte[] { (byte)sum }));
+                MessageBox.Show("Line: " + HexEncoding.ToString(Address) + " Checksum read: " + HexEncoding.ToString(new byte[] { Checksum }) + " Checksum calculated: " + HexEncoding.ToString(new byte[] { (byte)sum }));
             }
             return ((byte)sum == Checksum);
         }
