@@ -353,15 +353,15 @@ namespace usb_api
 
 
             //read configwords
-            vpic.ConfigWords = new byte[14];
+            vpic.ConfigWords = new byte[vpic.ConfigWordsNumBytes];
 
             DataBuffer1 = new byte[3];
             DataBuffer1[0] = 0x30; //address of the Config Words
-            result = EasyBootCommand(BootCommands.READ_CONFIG, 14, DataBuffer1, null, out DataBuffer2);
+            result = EasyBootCommand(BootCommands.READ_CONFIG, (byte)vpic.ConfigWordsNumBytes, DataBuffer1, null, out DataBuffer2);
             if (result != 1)
                 return result;
 
-            for (int i = 0; i < 14; i++)
+            for (int i = 0; i < vpic.ConfigWordsNumBytes; i++)
                 vpic.ConfigWords[i] = DataBuffer2[i];
 
             return 1; //everything went well
