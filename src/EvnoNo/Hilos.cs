@@ -30,7 +30,7 @@ namespace EvnoNo
         private System.Timers.Timer tempEscucharRF, tempStatus, tempMostrar;
 
         Program API;
-        public Form1 venta;
+        public Form1 ventana;
         public Form7 modRF;
         System.Drawing.Point p = new System.Drawing.Point();
         /// <summary>
@@ -41,7 +41,7 @@ namespace EvnoNo
         public Hilos(Form1 ventana_principal, Form7 moduloRF)
         {
             API = ventana_principal.API;
-            venta = ventana_principal;
+            ventana = ventana_principal;
 
             modRF = moduloRF;
 
@@ -247,8 +247,8 @@ namespace EvnoNo
             tempStatus.Stop();
 
             //obtenemos el status de microboot, y el estado en el que esta la detección del microboot
-            venta.op_botonProbarGrabador();
-            venta.op_botonstatusMicrobot();
+            ventana.op_botonProbarGrabador();
+            ventana.op_botonstatusMicrobot();
 
             //We just have to say that we have finished this event
             eventoPrincipal.Set();
@@ -302,19 +302,19 @@ namespace EvnoNo
                 int x, i;
                 // The panel and the main window are changed on the window's thread. This thread
                 // only waits for the toggle to end.
-                venta.Invoke(new MethodInvoker(delegate
+                ventana.Invoke(new MethodInvoker(delegate
                 {
                     if (!modRF.Visible)
                     {
-                        p.X = venta.Location.X;
+                        p.X = ventana.Location.X;
                         // The panel starts 55 px below the main window's top-left corner and slides
                         // 240 px to the right.
-                        p.Y = venta.Location.Y + 55;
+                        p.Y = ventana.Location.Y + 55;
 
                         // This keeps the main window above the panel while the panel moves out from
                         // its edge.
-                        venta.TopMost = true;
-                        venta.textoExplicativo.Text = "Abriendo módulo RF";
+                        ventana.TopMost = true;
+                        ventana.textoExplicativo.Text = "Abriendo módulo RF";
                         modRF.groupRF.Visible = false;
                         modRF.textLog.Visible = false;
 
@@ -328,12 +328,12 @@ namespace EvnoNo
                             modRF.Location = p;
                         }
 
-                        venta.textoExplicativo.Text = "Módulo RF abierto";
+                        ventana.textoExplicativo.Text = "Módulo RF abierto";
                         modRF.textLog.Visible = true;
                         modRF.groupRF.Visible = true;
-                        venta.TopMost = false;
+                        ventana.TopMost = false;
                         modRF.BackColor = System.Drawing.SystemColors.MenuHighlight;
-                        venta.botonRFShow.Image = EvnoNo.Properties.Resources.go_first;
+                        ventana.botonRFShow.Image = EvnoNo.Properties.Resources.go_first;
 
                         modRF.Focus();
                     }
@@ -343,7 +343,7 @@ namespace EvnoNo
                         p.Y = modRF.Location.Y;
 
                         modRF.BackColor = System.Drawing.SystemColors.Control;
-                        venta.textoExplicativo.Text = "Cerrando módulo RF";
+                        ventana.textoExplicativo.Text = "Cerrando módulo RF";
                         // This moves back the same 240 px from the panel's current position, not from
                         // a stored start point.
                         for (i = 240; i > 0; i--)
@@ -353,9 +353,9 @@ namespace EvnoNo
                         }
                         modRF.BackColor = System.Drawing.SystemColors.MenuHighlight;
                         modRF.Visible = false;
-                        venta.textoExplicativo.Text = "Módulo RF cerrado";
-                        venta.botonRFShow.Visible = true;
-                        venta.botonRFShow.Image = EvnoNo.Properties.Resources.go_last;
+                        ventana.textoExplicativo.Text = "Módulo RF cerrado";
+                        ventana.botonRFShow.Visible = true;
+                        ventana.botonRFShow.Image = EvnoNo.Properties.Resources.go_last;
                     }
                 }));
                 TVentaRF.Priority = ThreadPriority.Lowest;
