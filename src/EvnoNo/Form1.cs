@@ -23,7 +23,7 @@ namespace EvnoNo
         private Point p = new Point();                  //Punto para movimientos de ventanas
         
         public int abort = 0;                           //Flag de abortar el proceso
-        public int act_count = 0;                       //Contador para el RF
+        public int act_count = 0;                       //Contador de respuestas en modo actualizar
         public int edu = 0;
 
         #endregion
